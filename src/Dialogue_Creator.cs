@@ -81,21 +81,17 @@ public class Dialogue_Creator : MonoBehaviour {
 		dialogueHeadingText.text = string.Empty;
 	}
 
-	/// <summary>
-	/// Here oneBTNMode true keeps Yes and false hides it, the reverse of the three-argument
-	/// overload.
-	/// </summary>
 	public void CreateDialogue(string msg, bool oneBTNMode) {
 		dialogueHeadingText.text = string.Empty;
 		dialogueContentText.text = msg;
 		dialogueWindow.SetActive (true);
 
 		if(oneBTNMode) {
-			yesBTN.transform.localPosition = initBTNPos;
-		}
-		else {
 			yesBTN.gameObject.SetActive(false);
 			noBTN.transform.localPosition = oneBTNPos;
+		}
+		else {
+			yesBTN.transform.localPosition = initBTNPos;
 		}
 	}
 

@@ -58,6 +58,25 @@ public class Graphics_Manger : MonoBehaviour
 	
 	void Update () 
 	{
+		// The stored low choice is applied once after Start, and again after each UpdateGraphics.
+		if (updateGraphics && !graphicsUpdatedOnce) 
+		{
+			if (PlayerPrefs.GetInt ("GP_Gra") == 1) 
+			{
+				ConfirmLowSettings ();
+			}
+			graphicsUpdatedOnce = true;
+		}
+		// Once startTimer has run out, the frame rate is checked every frame until the prompt is
+		// dismissed for good or low settings are on.
+		if (!dontShowPromptAgain && !atLowSettings) 
+		{
+			timer -= Time.deltaTime;
+			if (timer <= 0) 
+			{
+				FPS_Graphics_Switch ();
+			}
+		}
 	}
 
 	public void UpdateGraphics()

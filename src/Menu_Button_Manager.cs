@@ -202,6 +202,7 @@ public class Menu_Button_Manager : MonoBehaviour {
     {
         if (PlayerPrefs.GetInt("IAP_AllIn1") == 0)
         {
+            GamePromptActive(true);
         }
     }
 
@@ -356,6 +357,7 @@ public class Menu_Button_Manager : MonoBehaviour {
 
 		if(PlayerPrefs.GetInt("IAP_AllBikes") == 0)
         {
+            VehiclePromptActive(true);
         }
 
         startMenuAnimator.Play("main_Menu_End");

@@ -107,11 +107,11 @@ public class LT_Manager : MonoBehaviour
         }
         if (Settings.antiAliasing)
         {
-            QualitySettings.antiAliasing = 0;
+            QualitySettings.antiAliasing = 2;
         }
         else
         {
-            QualitySettings.antiAliasing = 2;
+            QualitySettings.antiAliasing = 0;
         }
         if (Settings.shadows)
         {

@@ -489,8 +489,7 @@ namespace Garage_Manager {
 		}
 
 		/// <summary>
-		/// Writes "000" without refreshing currentBikeConfig. GetCurrentBikeStats must run before
-		/// the shown levels match.
+		/// Writes "000" and rereads the stats, so levels and costs start again from 0.
 		/// </summary>
 		public void ClearPurchasesForCurrentBike() {
 			string config = string.Empty;
@@ -534,6 +533,8 @@ namespace Garage_Manager {
 					}
 				}
 			}
+
+			GetCurrentBikeStats();
 		}
 
 		/// <summary>
