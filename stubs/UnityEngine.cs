@@ -587,7 +587,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static bool mouseDown, mouseHeld, mouseUp;
 
 		public static Vector3 mousePosition { get; set; }
@@ -601,10 +600,6 @@ namespace UnityEngine
 			mouseDown = held && !mouseHeld;
 			mouseUp = !held && mouseHeld;
 			mouseHeld = held;
-		}
-
-		public static void SetAxis(string axisName, float value) {
-			axes[axisName] = value;
 		}
 
 		public static bool GetKeyDown(KeyCode key) {
@@ -623,8 +618,11 @@ namespace UnityEngine
 			return button == 0 && mouseUp;
 		}
 
+		/// <summary>
+		/// No keyboard or joystick here: every axis is at rest.
+		/// </summary>
 		public static float GetAxis(string axisName) {
-			return axes.TryGetValue(axisName, out float value) ? value : 0;
+			return 0;
 		}
 
 		internal static void EndFrame() {
@@ -634,7 +632,6 @@ namespace UnityEngine
 
 		internal static void Clear() {
 			EndFrame();
-			axes.Clear();
 			mouseHeld = false;
 			mousePosition = acceleration = new Vector3();
 		}
