@@ -86,12 +86,12 @@ public class Dialogue_Creator : MonoBehaviour {
 		dialogueContentText.text = msg;
 		dialogueWindow.SetActive (true);
 
-		if(oneBTNMode) {
-			yesBTN.gameObject.SetActive(false);
-			noBTN.transform.localPosition = oneBTNPos;
+		if(!oneBTNMode) {
+			yesBTN.transform.localPosition = initBTNPos;
 		}
 		else {
-			yesBTN.transform.localPosition = initBTNPos;
+			yesBTN.gameObject.SetActive(false);
+			noBTN.transform.localPosition = oneBTNPos;
 		}
 	}
 

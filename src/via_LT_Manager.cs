@@ -105,13 +105,13 @@ public class LT_Manager : MonoBehaviour
         {
             QualitySettings.anisotropicFiltering = AnisotropicFiltering.Disable;
         }
-        if (Settings.antiAliasing)
+        if (!Settings.antiAliasing)
         {
-            QualitySettings.antiAliasing = 2;
+            QualitySettings.antiAliasing = 0;
         }
         else
         {
-            QualitySettings.antiAliasing = 0;
+            QualitySettings.antiAliasing = 2;
         }
         if (Settings.shadows)
         {
