@@ -79,11 +79,9 @@ namespace UnityEngine
 		static List<MonoBehaviour> Running() {
 			var list = new List<MonoBehaviour>();
 			foreach (GameObject go in objects.ToArray()) {
-				if (go.activeInHierarchy) {
-					foreach (Component c in go.components) {
-						if (c is MonoBehaviour mb && mb.enabled) {
-							list.Add(mb);
-						}
+				foreach (Component c in go.components) {
+					if (c is MonoBehaviour mb && mb.Live()) {
+						list.Add(mb);
 					}
 				}
 			}
@@ -282,8 +280,9 @@ namespace UnityEngine
 				while (t != null && t != transform) {
 					t = t.parent;
 				}
-				if (t != null && go.activeInHierarchy && go.GetComponent<T>() != null) {
-					found.Add(go.GetComponent<T>());
+				T c = go.GetComponent<T>();
+				if (t != null && go.activeInHierarchy && c != null) {
+					found.Add(c);
 				}
 			}
 			return found.ToArray();
@@ -311,7 +310,7 @@ namespace UnityEngine
 		List<KeyValuePair<float, IEnumerator>> coroutines = new List<KeyValuePair<float, IEnumerator>>();
 
 		internal bool Live() {
-			return enabled && !gameObject.destroyed && gameObject.activeInHierarchy;
+			return enabled && !Gone() && gameObject.activeInHierarchy;
 		}
 
 		internal override Component Copy() {
@@ -340,7 +339,7 @@ namespace UnityEngine
 				method = GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				messages[key] = method;
 			}
-			if (method != null && !gameObject.destroyed) {
+			if (method != null && !Gone()) {
 				try {
 					method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
 				}
