@@ -63,7 +63,10 @@ public static class Program
 		Scenes.Frames(60, 0.1f);
 		Show("Slow frames");
 
+		// The prompt's apply button: low settings, the prompt hidden and the race resumed.
 		Scenes.Named["Race Manager"].GetComponent<Graphics_Manger>().ConfirmLowSettings();
+		Scenes.Named["Race Manager"].GetComponent<Graphics_Manger>().FPS_WarningWindow.SetActive(false);
+		Scenes.Named["Race Manager"].GetComponent<Bike_Manager>().PauseGame(false);
 		Show("Low settings");
 		Console.WriteLine("  fog: " + RenderSettings.fog + ", stored low choice: " + PlayerPrefs.GetInt("GP_Gra"));
 	}

@@ -74,9 +74,10 @@ public class Menu_Parralex : MonoBehaviour {
         {
             if(onAndroid)
             {
-                // Lerping Euler angles directly can turn the long way around when a component
-                // crosses 0 or 360 degrees.
-                mainCamera.localEulerAngles = Vector3.Lerp(mainCamera.localEulerAngles, initCamRot + new Vector3(0, Input.acceleration.x * middleincreaseMultiplier, 0), Time.deltaTime * 10);
+                // Each angle is eased with LerpAngle, so it takes the short way across 0 and 360 degrees.
+                Vector3 camRot = mainCamera.localEulerAngles;
+                Vector3 camTarget = initCamRot + new Vector3(0, Input.acceleration.x * middleincreaseMultiplier, 0);
+                mainCamera.localEulerAngles = new Vector3(Mathf.LerpAngle(camRot.x, camTarget.x, Time.deltaTime * 10), Mathf.LerpAngle(camRot.y, camTarget.y, Time.deltaTime * 10), Mathf.LerpAngle(camRot.z, camTarget.z, Time.deltaTime * 10));
             }
             else
             {

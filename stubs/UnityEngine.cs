@@ -246,7 +246,7 @@ namespace UnityEngine
 
 		internal void Broadcast(string methodName, params object[] args) {
 			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour mb && mb.enabled) {
+				if (c is MonoBehaviour mb) {
 					mb.Message(methodName, args);
 				}
 			}
@@ -300,7 +300,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -310,7 +309,7 @@ namespace UnityEngine
 		List<KeyValuePair<float, IEnumerator>> coroutines = new List<KeyValuePair<float, IEnumerator>>();
 
 		internal bool Live() {
-			return enabled && !Gone() && gameObject.activeInHierarchy;
+			return !Gone() && gameObject.activeInHierarchy;
 		}
 
 		internal override Component Copy() {
@@ -433,11 +432,9 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x;
-		public float y;
 
 		public Vector2(float x, float y) {
 			this.x = x;
-			this.y = y;
 		}
 
 		public static implicit operator Vector2(Vector3 v) {
@@ -492,13 +489,11 @@ namespace UnityEngine
 		public float r;
 		public float g;
 		public float b;
-		public float a;
 
-		public Color(float r, float g, float b, float a = 1) {
+		public Color(float r, float g, float b) {
 			this.r = r;
 			this.g = g;
 			this.b = b;
-			this.a = a;
 		}
 	}
 
@@ -519,7 +514,7 @@ namespace UnityEngine
 			if (hex.Length != 8 || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v)) {
 				return false;
 			}
-			color = new Color((v >> 24) / 255f, (v >> 16 & 255) / 255f, (v >> 8 & 255) / 255f, (v & 255) / 255f);
+			color = new Color((v >> 24) / 255f, (v >> 16 & 255) / 255f, (v >> 8 & 255) / 255f);
 			return true;
 		}
 	}
@@ -682,24 +677,23 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// No simulation: an impulse changes the velocities by impulse over mass, unless kinematic.
+	/// No simulation: an impulse changes the velocities by itself (a mass of 1), unless kinematic.
 	/// </summary>
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public float mass = 1;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (!isKinematic) {
-				velocity += force * (1 / mass);
+				velocity += force;
 			}
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode) {
 			if (!isKinematic) {
-				angularVelocity += torque * (1 / mass);
+				angularVelocity += torque;
 			}
 		}
 	}
@@ -722,13 +716,13 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 
 		/// <summary>
-		/// The first enabled camera tagged MainCamera.
+		/// The first active camera tagged MainCamera.
 		/// </summary>
 		public static Camera main {
 			get {
 				foreach (GameObject go in Engine.objects) {
 					Camera cam = go.GetComponent<Camera>();
-					if (go.activeInHierarchy && go.tag == "MainCamera" && cam != null && cam.enabled) {
+					if (go.activeInHierarchy && go.tag == "MainCamera" && cam != null) {
 						return cam;
 					}
 				}

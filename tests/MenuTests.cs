@@ -248,9 +248,9 @@ public class MenuTests : SceneTest
 		Scenes.Menu();
 		parallax = Named("Parallax").GetComponent<Menu_Parralex>();
 		parallax.CamMode = true;
-		Input.acceleration = new Vector3(0.5f, 0, 0);
+		Input.acceleration = new Vector3(-0.3f, 0, 0);
 		Scenes.Frames(120);
-		Assert.Equal(0.5f, parallax.mainCamera.localEulerAngles.y, 3);
+		Assert.Equal(359.7f, parallax.mainCamera.localEulerAngles.y, 3);
 		Assert.Equal(0, parallax.uiLayer.position.x);
 	}
 }
