@@ -77,7 +77,7 @@ public class Dialogue_Creator : MonoBehaviour {
 	public void CreateDialogue(string msg) {
 		dialogueContentText.text = msg;
 		dialogueWindow.SetActive (true);
-		yesBTN.transform.localPosition = initBTNPos;
+		yesBTN.transform.localPosition = initBTNPosYes;
 		dialogueHeadingText.text = string.Empty;
 	}
 
@@ -87,7 +87,7 @@ public class Dialogue_Creator : MonoBehaviour {
 		dialogueWindow.SetActive (true);
 
 		if(!oneBTNMode) {
-			yesBTN.transform.localPosition = initBTNPos;
+			yesBTN.transform.localPosition = initBTNPosYes;
 		}
 		else {
 			yesBTN.gameObject.SetActive(false);
@@ -106,7 +106,7 @@ public class Dialogue_Creator : MonoBehaviour {
 			noBTN.transform.localPosition = oneBTNPos;
 		}
 		else {
-			yesBTN.transform.localPosition = initBTNPos;
+			yesBTN.transform.localPosition = initBTNPosYes;
 		}
 	}
 	
@@ -114,7 +114,7 @@ public class Dialogue_Creator : MonoBehaviour {
 		dialogueHeadingText.text = heading;
 		dialogueContentText.text = msg;
 		dialogueWindow.SetActive (true);
-		yesBTN.transform.localPosition = initBTNPos;
+		yesBTN.transform.localPosition = initBTNPosYes;
 	}
 	
 	/// <summary>

@@ -160,10 +160,13 @@ public class LT_Manager : MonoBehaviour
         }
     }
 
-    // End snapshot upon exit.
+    // End snapshot upon exit. A duplicate destroyed in Awake leaves the survivor's snapshot running.
     void OnDisable()
     {
-        LiveTune.EndSnapshot();
+        if (_instance == this)
+        {
+            LiveTune.EndSnapshot();
+        }
         /// Stop any auto-snapshot coroutines.
         StopAllCoroutines();
 

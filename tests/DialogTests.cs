@@ -44,14 +44,14 @@ public class DialogTests : SceneTest
 		Menu();
 		Dialog.CreateDialogue("Plain");
 		Assert.Equal("", Dialog.dialogueHeadingText.text);
-		AssertButtons(true, noPos, true, noPos);
+		AssertButtons(true, yesPos, true, noPos);
 		Dialog.HideDialogue();
 
 		Dialog.CreateDialogue("One", true);
 		AssertButtons(false, yesPos, true, onePos);
 		Dialog.HideDialogue();
 		Dialog.CreateDialogue("Two", false);
-		AssertButtons(true, noPos, true, noPos);
+		AssertButtons(true, yesPos, true, noPos);
 		Dialog.HideDialogue();
 
 		Dialog.CreateDialogue("One", true, "Close");
@@ -59,13 +59,13 @@ public class DialogTests : SceneTest
 		AssertButtons(false, yesPos, true, onePos);
 		Dialog.HideDialogue();
 		Dialog.CreateDialogue("Two", false, "Close");
-		AssertButtons(true, noPos, true, noPos);
+		AssertButtons(true, yesPos, true, noPos);
 		Dialog.HideDialogue();
 
 		Dialog.CreateDialogue("Title", "Body");
 		Assert.Equal("Title", Dialog.dialogueHeadingText.text);
 		Assert.Equal("Body", Dialog.dialogueContentText.text);
-		AssertButtons(true, noPos, true, noPos);
+		AssertButtons(true, yesPos, true, noPos);
 		Dialog.HideDialogue();
 
 		Dialog.CreateDialogue("Title", "Body", "Sure", "Later", false);

@@ -168,6 +168,9 @@ namespace Garage_Manager {
 						smoothLerp = true;
 					}
 				}
+				else {
+					doRotate = true;
+				}
 			}
 		}
 
