@@ -46,7 +46,7 @@ public class Eruption : MonoBehaviour {
 		
 		readyToThrow = false;
 		
-		GameObject temp = Instantiate (volcanoRock, spawnPoint.position, Quaternion.identity) as GameObject;
+		GameObject temp = Instantiate (volcanoRock, spawnPoint.position, Quaternion.identity);
 		float rdRock = Random.Range (minScale, maxScale);
 		temp.transform.localScale = new Vector3 (rdRock, rdRock, rdRock);
 		

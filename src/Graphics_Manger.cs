@@ -115,9 +115,8 @@ public class Graphics_Manger : MonoBehaviour
 
 	public void ConfirmLowSettings()
 	{
-		// Value 0 is Impossible mode, which swaps the high and low object sets; Challenge only
-		// turns off fog.
-		if ((int)currentMode == 0) 
+		// Impossible mode swaps the high and low object sets; Challenge only turns off fog.
+		if (currentMode == typeOfMods.Impossible) 
 		{
 			atLowSettings = true;
 			foreach (GameObject g in highGraphicsObjs) 

@@ -184,9 +184,7 @@ public class Menu_Button_Manager : MonoBehaviour {
 
         // The last chosen rider is restored into dressIndex; this value must be a valid index into
         // riderDresses or the texture lookup throws.
-        int riderIndex = PlayerPrefs.GetInt("RI_Las");
-
-        dressIndex = riderIndex;
+        dressIndex = PlayerPrefs.GetInt("RI_Las");
         RiderMat.mainTexture = riderDresses[dressIndex];
 
         buyBTN.SetActive(false);
@@ -715,8 +713,7 @@ public class Menu_Button_Manager : MonoBehaviour {
 
         if (index < gameURLs.Length - 1)
         {
-            int newIndex = index + 1;
-            PlayerPrefs.SetInt("URL_Games", newIndex);
+            PlayerPrefs.SetInt("URL_Games", index + 1);
             Application.OpenURL(gameURLs[index]);
         }
         else

@@ -25,9 +25,8 @@ public class Nitro_Script : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        float cyclePos = 0;
         // Bobs between 0 and 0.5 units above the start position, one full cycle per second.
-        cyclePos = Mathf.PingPong(Time.time, 0.5f);
+        float cyclePos = Mathf.PingPong(Time.time, 0.5f);
 
         transform.position = initPos +  new Vector3(0, cyclePos, 0);
 	}

@@ -227,9 +227,9 @@ namespace Garage_Manager
 		void FillConfigDetailsForCurrentBike()
 		{
 			// Levels run from 0 to 3, so each level fills a third of the bar: level 2 gives 0.667.
-			engineLevel.fillAmount = (float)theGMB.currentBikeConfig.currentEngineLevel / 3.0f;
-			brakesLevel.fillAmount = (float)theGMB.currentBikeConfig.currentBrakesLevel / 3.0f;
-			handlingLevel.fillAmount = (float)theGMB.currentBikeConfig.currentHandlingLevel / 3.0f;
+			engineLevel.fillAmount = theGMB.currentBikeConfig.currentEngineLevel / 3.0f;
+			brakesLevel.fillAmount = theGMB.currentBikeConfig.currentBrakesLevel / 3.0f;
+			handlingLevel.fillAmount = theGMB.currentBikeConfig.currentHandlingLevel / 3.0f;
 			engineUGCostText.text = "$" + theGMB.currentBikeConfig.engineUpgradeCost.ToString();
 			brakesUGCostText.text = "$" + theGMB.currentBikeConfig.brakesUpgradeCost.ToString();
 			handlingUGCostText.text = "$" + theGMB.currentBikeConfig.handlingUpgradeCost.ToString();
