@@ -21,7 +21,7 @@ public class Dialogue_Creator : MonoBehaviour {
 
 	public static Dialogue_Creator _dialogueInstance;
 	public Vector3 oneBTNPos;
-	private Vector3 initBTNPos;
+	private Vector3 initBTNPosNo;
 	private Vector3 initBTNPosYes;
 	
 	void Start () {
@@ -29,7 +29,7 @@ public class Dialogue_Creator : MonoBehaviour {
 		dialogueWindow.SetActive (false);
 		// Button positions are captured before any dialog moves them, so HideDialogue can restore
 		// them.
-		initBTNPos = noBTN.transform.localPosition;
+		initBTNPosNo = noBTN.transform.localPosition;
 		initBTNPosYes = yesBTN.transform.localPosition;
 	}
 
@@ -66,7 +66,7 @@ public class Dialogue_Creator : MonoBehaviour {
 	/// </summary>
 	public void HideDialogue() {
 		dialogueWindow.SetActive (false);
-		noBTN.transform.localPosition = initBTNPos;
+		noBTN.transform.localPosition = initBTNPosNo;
 		noBTN.gameObject.SetActive(true);
 
 		yesBTN.transform.localPosition = initBTNPosYes;
@@ -127,12 +127,12 @@ public class Dialogue_Creator : MonoBehaviour {
 		yesBTNText.text = yesTxt;
 		noBTNText.text = noTxt;
 		dialogueWindow.SetActive (true);
-		noBTN.transform.localPosition = initBTNPos;
+		noBTN.transform.localPosition = initBTNPosNo;
 	}
 
 	public void CreateDialogue(string heading, string msg, string yesTxt, string noTxt, bool oneBTN) {
 		if(oneBTN == false) {
-			noBTN.transform.localPosition = initBTNPos;
+			noBTN.transform.localPosition = initBTNPosNo;
 			dialogueHeadingText.text = heading;
 			dialogueContentText.text = msg;
 			yesBTNText.text = yesTxt;

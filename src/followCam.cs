@@ -8,13 +8,13 @@ public class followCam : MonoBehaviour {
 	public float minCamFOV = 14F;
 	public bool cameraBeingDisplayed;
 
-	private float initPOV;
+	private float initFOV;
 	private Camera thisCam;
 
 	void Start () {
 		thisCam = GetComponent<Camera>();
 		target = FindObjectOfType<BikeControl>().transform;
-		initPOV = thisCam.fieldOfView;
+		initFOV = thisCam.fieldOfView;
 	}
 	
 	/// <summary>
@@ -40,7 +40,7 @@ public class followCam : MonoBehaviour {
 
 	public void ResetZoom() {
 		if(thisCam != null) {
-			thisCam.fieldOfView = initPOV;
+			thisCam.fieldOfView = initFOV;
 		}
 	}
 }
