@@ -104,9 +104,9 @@ namespace Garage_Manager {
 			}
 			
 			if(doRotate && startRot) {
-				// The automatic spin turns the bike at 10 degrees per second in the direction of
-				// the last swipe.
-				currentBike.localEulerAngles += new Vector3(0, 10F * Time.deltaTime * lastRotDir, 0);
+				// The automatic spin turns the bike at normalRotSpeed degrees per second in the
+				// direction of the last swipe.
+				currentBike.localEulerAngles += new Vector3(0, normalRotSpeed * Time.deltaTime * lastRotDir, 0);
 			}
 
 			//Clear purchases for current bike
